@@ -53,5 +53,23 @@ namespace CylaTia.Tests
 				"OK");
 			Assert.Equal(new[] { "Purchase: Footnote 23" }, texts);
 		}
+
+		[Fact]
+		public void DeactivateAnsweredNoIsCanceled()
+		{
+			Status status = 0;
+			Answer(() => status = ewsWrapCS.eSellerDeactivate("pub", "act", "ABC-123", "key"), "No");
+			Assert.Equal(Status.UserCanceled, status);
+		}
+
+		[Fact]
+		public void DeactivateAnsweredYesTwiceGivesTheNewValidation()
+		{
+			Status status = 0;
+			List<string> texts = Answer(() => status = ewsWrapCS.eSellerDeactivate("pub", "act", "ABC-123", "key"), "Yes", "Yes");
+			Assert.Equal(2, texts.Count);
+			Assert.Equal(Status.NoSerialNumber, status);
+			Assert.Equal(Status.NoSerialNumber, ewsWrapCS.RegistrationStatus);
+		}
 	}
 }
