@@ -4,6 +4,7 @@ using System.Linq;
 using CylaTia;
 using Xunit;
 
+// The tests share RegistrationStatus and the log file, so none runs beside another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CylaTia.Tests
