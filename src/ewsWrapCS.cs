@@ -570,9 +570,7 @@ namespace CylaTia
                 ErrorCodeToString((uint)result), eloglevel.info);
             if (result >= 0)
             {
-                uint resultValM = 0;
-                string source = "";
-                NoteToDeveloper(resultValM, source);
+                NoteToDeveloper(E_SUCCESS, "");
             }
             eWeb_DisposeResultDataCS(pResultData);
         }
