@@ -616,8 +616,7 @@ namespace CylaTia
                     break;
             }
 
-            const string source = "Current Owner is Okay";
-            SyveNor.Utils.AddToStackTrace("eSeller_Activate2", source + " " + m_ownership.ToString(), "", "", "");
+            SyveNor.Utils.AddToStackTrace("eSeller_Activate2", "Current Owner is Okay " + m_ownership.ToString(), "", "", "");
         }
 
         private void eSellerManual(string publisherID, string activationID, string serialNumber, string PublisherKey)
