@@ -650,7 +650,7 @@ namespace CylaTia
                 if (dResult == DialogResult.Yes) // Check for yes
                 {
                     int result = eSellerInstall();
-                    while (result >= 0)
+                    if (result >= 0)
                     {
                         result = eWeb_DeactivateSerialNumberCS(publisherID, activationID, serialNumber, true);
                         Log.LogThis("eSeller_Deactivate: " + publisherID + "    " + activationID + "   " + serialNumber + " "
